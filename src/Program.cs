@@ -11,23 +11,23 @@ namespace oblevan
         {
             string sageDir = "C:/ProgramData/Sage/";
 
-            if (System.IO.Directory.Exists("C:/ProgramData/Sage/" + "GNI7")) {
+            if (Directory.Exists(sageDir + "GNI7")) {
                 add_arc("GNI7");
             }
 
-            if (System.IO.Directory.Exists(sageDir + "FI7"))
+            if (Directory.Exists(sageDir + "FI7"))
             {
                 add_arc("FI7");
             }
-            if (System.IO.Directory.Exists(sageDir + "CI7"))
+            if (Directory.Exists(sageDir + "CI7"))
             {
                 add_arc("CI7");
             }
-            if (System.IO.Directory.Exists(sageDir + "BTG"))
+            if (Directory.Exists(sageDir + "BTG"))
             {
                 add_arc("BTG");
             }
-            if (System.IO.Directory.Exists(sageDir + "CEMi7"))
+            if (Directory.Exists(sageDir + "CEMi7"))
             {
                 add_arc("CEMi7");
             }
