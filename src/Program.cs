@@ -39,26 +39,26 @@ namespace oblevan
             string p = "C:/ProgramData/Sage/"+logi+"/IntuiSage/Config/menu.json";
 
 
-            dynamic jarr = JsonConvert.DeserializeObject(File.ReadAllText(p));
+            dynamic menu = JsonConvert.DeserializeObject(File.ReadAllText(p));
             // Moves the welcome tab from first to second place by swapping it with the next item,
             // so the menu needs at least two items. If the welcome tab is anywhere else, the order
             // stays as it is.
-            if (jarr["items"][0]["id"] == "accueil")
+            if (menu["items"][0]["id"] == "accueil")
             {
-                JObject arc_gestion_app = jarr["items"][0];
-                jarr["items"][0] = jarr["items"][1];
-                jarr["items"][1] = arc_gestion_app;
+                JObject welcomeTab = menu["items"][0];
+                menu["items"][0] = menu["items"][1];
+                menu["items"][1] = welcomeTab;
             }
-            bool test = true;
-            for (int i=0; i < jarr["items"].Count; i++) {
+            bool addTab = true;
+            for (int i=0; i < menu["items"].Count; i++) {
                 // An existing support or management tab stops the link being added, so running
                 // this again adds no duplicate.
-                if (jarr["items"][i]["id"] == "assistanceapi" || jarr["items"][i]["id"] == "arcgestion") {
-                    test = false;
+                if (menu["items"][i]["id"] == "assistanceapi" || menu["items"][i]["id"] == "arcgestion") {
+                    addTab = false;
                     break;
                 }
             }
-            if (test)
+            if (addTab)
             {
                 JObject item = new JObject(
                             new JProperty("id", "assistanceapi"),
@@ -66,14 +66,14 @@ namespace oblevan
                             new JProperty("url", "http://www.helpdesk-provider.example/sage/intuisage.php")
                             );
                 // The new tab goes at the end of the menu.
-                jarr["items"].Add(item);
+                menu["items"].Add(item);
             }
 
 
 
             // Rewrites the whole file from the edited tree, so its original formatting is not
             // kept.
-            File.WriteAllText(p, jarr.ToString());
+            File.WriteAllText(p, menu.ToString());
         }
     }
 }
